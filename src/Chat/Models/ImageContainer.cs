@@ -1,0 +1,12 @@
+using OpenAI.TalvoVio.Chat.Enums;
+
+namespace OpenAI.TalvoVio.Chat.Models;
+
+/// <summary>
+/// Unless overridden, Data is read as Base64 with a PDF MIME type.
+/// </summary>
+public sealed record ImageContainer(
+    string Data,
+    Source Source = Source.Base64,
+    MimeType MimeType = MimeType.Pdf,
+    Detail Detail = Detail.Auto);
