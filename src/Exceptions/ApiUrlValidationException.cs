@@ -11,6 +11,16 @@ public sealed class ApiUrlValidationException : Exception
     public IReadOnlyDictionary<string, string> Errors { get; }
 
     /// <summary>
+    ///     Initializes a new instance of the <see cref="ApiUrlValidationException" /> class.
+    /// </summary>
+    /// <param name="errors">Dictionary of validation errors, keyed by the name of the invalid argument</param>
+    public ApiUrlValidationException(IDictionary<string, string> errors)
+        : base(BuildErrorMessage(errors))
+    {
+        Errors = new Dictionary<string, string>(errors);
+    }
+
+    /// <summary>
     ///     Builds the error message from validation errors.
     /// </summary>
     private static string BuildErrorMessage(IDictionary<string, string> errors)

@@ -11,6 +11,16 @@ public sealed class ValidationException : Exception
     public IReadOnlyDictionary<string, string> Errors { get; }
 
     /// <summary>
+    ///     Initializes a new instance of the <see cref="ValidationException" /> class.
+    /// </summary>
+    /// <param name="errors">Dictionary of validation errors, keyed by the name of the invalid field</param>
+    public ValidationException(IDictionary<string, string> errors)
+        : base(BuildErrorMessage(errors))
+    {
+        Errors = new Dictionary<string, string>(errors);
+    }
+
+    /// <summary>
     ///     Builds a detailed error message from validation errors.
     /// </summary>
     /// <param name="errors">Dictionary of validation errors</param>

@@ -5,5 +5,5 @@ namespace OpenAI.TalvoVio.Chat.Models;
 /// <summary>
 /// When cached_tokens is absent from the JSON, CachedTokens deserializes as zero.
 /// </summary>
-internal sealed record InputTokensDetails(
+public sealed record InputTokensDetails(
     [property: JsonPropertyName("cached_tokens")] int CachedTokens);

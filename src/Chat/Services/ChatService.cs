@@ -275,55 +275,5 @@ namespace OpenAI.TalvoVio.Chat.Services
 				}
 			};
 		}
-
-		private TokensUsage? GetTokensUsage(Usage? usage, string modelId)
-		{
-			// Pricing is matched on the requested model id, not on the model named in the
-			// response. Without a match, or without usage, no cost is returned.
-			var pricing = _options.ModelsPricing.FirstOrDefault(pricing => pricing.ModelId == modelId);
-			if (usage is not null && pricing is not null)
-			{
-				// Calculate the number of tokens excluding the cached tokens
-				int tokens = usage.InputTokens - usage.InputTokensDetails.CachedTokens;
-
-				// Calculate the input tokens cost
-				var inputTokensCost = GetCost(tokens, pricing.InputTokensPrice_USD_1M);
-
-				// Calculate the cached input tokens cost
-				var cachedInputTokensCost = GetCost(usage.InputTokensDetails.CachedTokens, pricing.CachedInputTokensPrice_USD_1M);
-
-				// Calculate the output tokens cost
-				var outputTokensCost = GetCost(usage.OutputTokens, pricing.OutputTokensPrice_USD_1M);
-
-				// Calculate the total cost
-				var totalCost = inputTokensCost + cachedInputTokensCost + outputTokensCost;
-
-				return new TokensUsage(tokens, usage.InputTokensDetails.CachedTokens, usage.OutputTokens, usage.TotalTokens, inputTokensCost, cachedInputTokensCost, outputTokensCost, totalCost);
-			}
-
-			return null;
-		}
-
-		/// <summary>
-		/// Calculates the cost based on the number of tokens and the cost per 1,000,000 tokens.
-		/// </summary>
-		/// <param name="tokens">The number of tokens.</param>
-		/// <param name="pricePer1MTokens">The cost per 1,000,000 tokens.</param>
-		/// <returns>The cost based on the number of tokens and the cost per 1,000,000 tokens.</returns>
-		private static decimal GetCost(decimal tokens, decimal pricePer1MTokens)
-		{
-			// Zero tokens or a zero price returns zero before the sign checks run.
-			if (tokens == decimal.Zero || pricePer1MTokens == decimal.Zero)
-				return decimal.Zero;
-
-			if (tokens < decimal.Zero)
-				throw new ArgumentOutOfRangeException(nameof(tokens), "Tokens cannot be negative.");
-			if (pricePer1MTokens < decimal.Zero)
-				throw new ArgumentOutOfRangeException(nameof(pricePer1MTokens), "Price per 1,000,000 tokens cannot be negative.");
-
-			// Prices are per million tokens. For example, 800 tokens at 2.50 per 1M gives 800 *
-			// 2.50 / 1,000,000 = 0.002.
-			return tokens * pricePer1MTokens / 1000000;
-		}
 	}
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Text.Json;
 using OpenAI.TalvoVio.Images.AiModels.Options.Quality;
+using OpenAI.TalvoVio.Images.AiModels.Options.ResponseFormat;
 using OpenAI.TalvoVio.Images.AiModels.Options.Size;
 using OpenAI.TalvoVio.Images.Models;
 
@@ -63,6 +64,11 @@ public abstract class ImageModel
     internal abstract QualityOptions QualityOptions { get; }
 
     /// <summary>
+    /// The response formats the model can be asked for; models that take no response format have none.
+    /// </summary>
+    internal virtual ResponseFormatOptions? ResponseFormatOptions => null;
+
+    /// <summary>
     /// Adds to the caller's dictionary instead of throwing, so one pass can report every field.
     /// Keys are fixed per field, so a second call overwrites an earlier Size or Quality message.
     /// </summary>
@@ -104,7 +110,8 @@ public static class ImageModelRegistry
         new Dictionary<string, ImageModel>
         {
             [GptImage1.Id] = GptImage1.Instance,
-            [GptImage1Mini.Id] = GptImage1Mini.Instance
+            [GptImage1Mini.Id] = GptImage1Mini.Instance,
+            [DallE3.Id] = DallE3.Instance
         };
 
     /// <summary>

@@ -103,7 +103,7 @@ internal sealed class ImageClient : IImageClient
     internal static Dictionary<string, object> CreateRequestBody(ImageRequest request)
     {
         // Exactly one image is always requested, because "n" is fixed at 1.
-        return new Dictionary<string, object>
+        var requestBody = new Dictionary<string, object>
         {
             ["prompt"] = request.Prompt,
             ["model"] = request.Model.ModelId,
@@ -111,6 +111,14 @@ internal sealed class ImageClient : IImageClient
             ["size"] = request.Size,
             ["n"] = 1
         };
+        // "response_format" is sent only for this model with the Bytes option. "bytes" goes out as
+        // "b64_json"; otherwise the field is omitted.
+        if (request.Model.ModelId == AiModels.DallE3.Id &&
+            request.ResponseFormat == AiModels.DallE3.ResponseFormat.Bytes)
+        {
+            requestBody.Add("response_format", "b64_json");
+        }
+        return requestBody;
     }
 
     private HttpRequestMessage CreateJsonPostRequest(string requestUrl, object requestBody)

@@ -95,13 +95,6 @@ internal sealed class ImageService : IImageService
             { "size", request.Size },
             { "n", 1 }
         };
-        // "response_format" is sent only for this model with the Bytes option. "bytes" goes out as
-        // "b64_json"; otherwise the field is omitted.
-        if (request.Model.ModelId == AiModels.DallE3.Id &&
-            request.ResponseFormat == AiModels.DallE3.ResponseFormat.Bytes)
-        {
-            requestBody.Add("response_format", "b64_json");
-        }
         return requestBody;
     }
 }

@@ -6,6 +6,11 @@ namespace OpenAI.TalvoVio.Images.AiModels.Options.Size;
 public class ImageGenerationSize : SizeOptions
 {
     /// <summary>
+    /// 1024x1024
+    /// </summary>
+    public string _1024x1024 => "1024x1024";
+
+    /// <summary>
     /// 1024x1792
     /// </summary>
     public string _1024x1792 => "1024x1792";

@@ -1,6 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 
-namespace OpenAI.TalvoVio.Chat.Models;
+namespace OpenAI.TalvoVio.Chat.Models.Pricing;
 
 public sealed class ModelPricing
 {

@@ -1,0 +1,6 @@
+namespace OpenAI.TalvoVio.Chat.Models.Api;
+
+/// <summary>
+/// The reasoning settings the response was made with.
+/// </summary>
+public sealed record ResponsesReasoning(string? Effort, string? Summary);
