@@ -15,7 +15,7 @@ using OpenAI.TalvoVio.OpenAIMedia;
 
 var services = new ServiceCollection();
 services.AddOpenAIMedia(
-    new OpenAIMediaConfiguration { ApiKey = Environment.GetEnvironmentVariable("OPENAI_API_KEY") ?? "example-key", OpenAIBaseUrl = args[0] },
+    new OpenAIMediaConfiguration { ApiKey = "example-key", OpenAIBaseUrl = args[0] },
     options => options.ModelsPricing.Add(new ModelPricing
     {
         ModelId = Gpt4oMini.Id,

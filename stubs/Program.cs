@@ -33,18 +33,15 @@ async Task<IResult> Responses(HttpRequest httpRequest)
         return Error(400, "Missing required parameter: 'model'.", "invalid_request_error", "model");
 
     var items = request["input"]?.AsArray().OfType<JsonObject>().ToList() ?? [];
+    // The library sends each message's content as an array of parts.
     var parts = items.Where(item => item["role"] is not null)
-        .SelectMany(item => item["content"] is JsonArray content
-            ? content.OfType<JsonObject>()
-            : [new JsonObject { ["type"] = "input_text", ["text"] = (string?)item["content"] }])
+        .SelectMany(item => item["content"]!.AsArray().OfType<JsonObject>().Select(part => (Role: (string?)item["role"], Part: part)))
         .ToList();
-    var userText = items.Where(item => (string?)item["role"] == "user")
-        .SelectMany(item => item["content"] is JsonArray content
-            ? content.OfType<JsonObject>().Where(part => (string?)part["type"] == "input_text").Select(part => (string?)part["text"])
-            : [(string?)item["content"]])
+    var userText = parts.Where(entry => entry.Role == "user" && (string?)entry.Part["type"] == "input_text")
+        .Select(entry => (string?)entry.Part["text"])
         .LastOrDefault(text => !string.IsNullOrWhiteSpace(text));
-    var imageCount = parts.Count(part => (string?)part["type"] == "input_image");
-    var fileNames = parts.Where(part => (string?)part["type"] == "input_file").Select(part => (string?)part["filename"]).ToList();
+    var imageCount = parts.Count(entry => (string?)entry.Part["type"] == "input_image");
+    var fileNames = parts.Where(entry => (string?)entry.Part["type"] == "input_file").Select(entry => (string?)entry.Part["filename"]).ToList();
     var functionOutputs = items.Where(item => (string?)item["type"] == "function_call_output").Select(item => (string?)item["output"]).ToList();
     var effort = (string?)request["reasoning"]?["effort"];
     var tool = request["tools"]?.AsArray().OfType<JsonObject>().FirstOrDefault(tool => (string?)tool["type"] == "function");
@@ -78,7 +75,7 @@ async Task<IResult> Responses(HttpRequest httpRequest)
         };
     }
 
-    var inputTokens = parts.Sum(part => Words((string?)part["text"])) + functionOutputs.Sum(Words);
+    var inputTokens = parts.Sum(entry => Words((string?)entry.Part["text"])) + functionOutputs.Sum(Words);
     var outputTokens = Words(outputText);
     var response = new JsonObject
     {
