@@ -143,24 +143,28 @@ public static class Helpers
     /// <param name="responseContent">The raw JSON body returned by the API.</param>
     /// <returns>
     /// The <c>error.message</c> value when present; otherwise the raw
-    /// <paramref name="responseContent" /> string.
+    /// <paramref name="responseContent" /> string, which is empty when the body is empty.
     /// </returns>
-    /// <exception cref="ArgumentException">
-    /// Thrown when <paramref name="responseContent" /> is <see langword="null" /> or empty.
-    /// </exception>
     internal static string GetOpenAIErrorMessageFromResponseContent(string responseContent)
     {
         if (string.IsNullOrEmpty(responseContent))
         {
-            throw new ArgumentException("Response content cannot be null or empty.", nameof(responseContent));
+            return string.Empty;
         }
 
         // A body without an "error" object or "message" field yields null, and the raw body is
-        // returned. For example, {"detail":"x"} comes back unchanged. A literal JSON null also
-        // falls back to the raw text.
-        OpenAIError? error = JsonSerializer.Deserialize<OpenAIError>(responseContent);
+        // returned. For example, {"detail":"x"} comes back unchanged. A literal JSON null, or a
+        // body that is not JSON at all such as an HTML gateway page, also falls back to the raw text.
+        try
+        {
+            OpenAIError? error = JsonSerializer.Deserialize<OpenAIError>(responseContent);
 
-        return error?.ErrorDetails?.Message ?? responseContent;
+            return error?.ErrorDetails?.Message ?? responseContent;
+        }
+        catch (JsonException)
+        {
+            return responseContent;
+        }
     }
 
     /// <summary>

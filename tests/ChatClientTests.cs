@@ -156,6 +156,7 @@ public class ChatClientTests
             (HttpStatusCode.NotFound, ""),
             (HttpStatusCode.Unauthorized, """{"error":{"message":"Invalid key","type":"invalid_request_error","param":null,"code":null}}"""),
             (HttpStatusCode.OK, "not json"),
+            (HttpStatusCode.BadGateway, "<html>Bad Gateway</html>"),
             (HttpStatusCode.BadRequest, """{"error":{"message":"Bad model","type":"invalid_request_error","param":"model","code":null}}"""),
             (HttpStatusCode.OK, "event: error\ndata: {\"type\":\"error\",\"message\":\"Overloaded\"}\n\n"),
             (HttpStatusCode.OK, "data: {\"type\":\"response.failed\",\"response\":{\"id\":\"r\",\"object\":\"response\",\"error\":{\"code\":\"server_error\",\"message\":\"Crashed\"}}}\n\n"));
@@ -165,6 +166,7 @@ public class ChatClientTests
         Assert.Equal("Not Found: https://api.test/v1/responses", (await Assert.ThrowsAsync<OpenAiException>(() => chat.GetResponseAsync(request))).Message);
         Assert.Equal("OpenAI API error: Invalid key", (await Assert.ThrowsAsync<OpenAiException>(() => chat.GetResponseAsync(request))).Message);
         Assert.IsType<JsonException>((await Assert.ThrowsAsync<InvalidDataException>(() => chat.GetResponseAsync(request))).InnerException, exactMatch: false);
+        Assert.Equal("OpenAI API error: <html>Bad Gateway</html>", (await Assert.ThrowsAsync<OpenAiException>(() => chat.GetResponseAsync(request))).Message);
         foreach (var message in new[] { "Bad model", "Overloaded", "Crashed" })
         {
             var exception = await Assert.ThrowsAsync<OpenAiException>(async () => await chat.StreamResponseEnumerableAsync(request).ToListAsync());

@@ -69,12 +69,14 @@ public class ImageClientTests
         var api = new FakeApi(
             (HttpStatusCode.NotFound, ""),
             (HttpStatusCode.BadRequest, """{"error":{"message":"Prompt rejected","type":"invalid_request_error","param":"prompt","code":null}}"""),
-            (HttpStatusCode.OK, "<html>"));
+            (HttpStatusCode.OK, "<html>"),
+            (HttpStatusCode.ServiceUnavailable, ""));
         var images = api.Register().ImageClient;
 
         Assert.Equal("Not Found: https://api.test/v1/images/generations", (await Assert.ThrowsAsync<OpenAiException>(() => images.GenerateAsync(Lighthouse))).Message);
         Assert.Equal("OpenAI API error: Prompt rejected", (await Assert.ThrowsAsync<OpenAiException>(() => images.GenerateAsync(Lighthouse))).Message);
         Assert.IsType<JsonException>((await Assert.ThrowsAsync<InvalidDataException>(() => images.GenerateAsync(Lighthouse))).InnerException, exactMatch: false);
+        Assert.Equal("OpenAI API error: ", (await Assert.ThrowsAsync<OpenAiException>(() => images.GenerateAsync(Lighthouse))).Message);
     }
 
     [Fact]

@@ -3,10 +3,10 @@ using OpenAI.TalvoVio.Chat.Enums;
 namespace OpenAI.TalvoVio.Chat.Models;
 
 /// <summary>
-/// Unless overridden, Data is read as Base64 with a PDF MIME type.
+/// Unless overridden, Data is read as Base64 with a PNG MIME type.
 /// </summary>
 public sealed record ImageContainer(
     string Data,
     Source Source = Source.Base64,
-    MimeType MimeType = MimeType.Pdf,
+    MimeType MimeType = MimeType.Png,
     Detail Detail = Detail.Auto);

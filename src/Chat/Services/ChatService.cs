@@ -117,7 +117,7 @@ namespace OpenAI.TalvoVio.Chat.Services
 
 			// Only the first choice of each chunk is read, so exactly one response is requested
 			// when streaming.
-			var requestBody = await CreateRequestBodyAsync(chatRequest.Messages, chatRequest.Model.ModelId, chatRequest.Temperature, responseCount: 1, isStreaming: true).ConfigureAwait(false);
+			var requestBody = await CreateRequestBodyAsync(chatRequest.Messages, chatRequest.Model.ModelId, chatRequest.Temperature, responseCount: 1, isStreaming: true, responseFormat: chatRequest.ResponseFormat).ConfigureAwait(false);
 			var stringContent = new StringContent(JsonSerializer.Serialize(requestBody), Encoding.UTF8, "application/json");
 			using var request = new HttpRequestMessage(HttpMethod.Post, _requestUrl) { Content = stringContent };
 			// ResponseHeadersRead returns once the headers arrive, so the body can be read line by

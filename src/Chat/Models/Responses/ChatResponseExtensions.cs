@@ -22,7 +22,7 @@ public static class ChatResponseExtensions
             return response.Details.OutputText;
         }
 
-        if (response.Details.Output.Count == 0)
+        if (response.Details.Output is null || response.Details.Output.Count == 0)
         {
             return string.Empty;
         }
